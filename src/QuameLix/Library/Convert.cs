@@ -1,0 +1,477 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using QuameLix.Library.Properties;
+using Leadtools;
+using Leadtools.Codecs;
+using Leadtools.Forms.DocumentWriters;
+using Leadtools.Forms.Ocr;
+using Leadtools.ImageProcessing;
+using Leadtools.ImageProcessing.Core;
+using PdfToWordConverter.Library;
+using SautinSoft;
+using DocumentFormat = Leadtools.Forms.DocumentWriters.DocumentFormat;
+
+namespace QuameLix.Library
+{
+    public static class Convert
+    {
+        [DllImport("pdf.dll", EntryPoint = "PDF2TXT", SetLastError = true, CharSet = CharSet.Ansi, 
+            ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern int PDF2TXT(string pdfFileName, string txtFileName);
+        [DllImport("pdf.dll", EntryPoint = "PDF2TXTEx", SetLastError = true, CharSet = CharSet.Ansi,
+            ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern int PDF2TXTEx(string lpPDFName, string lpTXTName,
+                                           int iFirstPage, int iLastPage,
+                                           string ownerPWD, string userPWD);
+
+        [DllImport("pdf.dll", EntryPoint = "SetPageSeparator", SetLastError = true, CharSet = CharSet.Ansi,
+            ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern void SetPageSeparator(string pageSeparator);
+        [DllImport("pdf.dll", EntryPoint = "PDF2TXTSetLicenseCode", SetLastError = true, CharSet = CharSet.Ansi,
+            ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern void PDF2TXTSetLicenseCode(string strLicenseKey);
+
+        [DllImport("pdf.dll", EntryPoint = "SetGetDocumentSummary", SetLastError = true, CharSet = CharSet.Ansi,
+            ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern void SetGetDocumentSummary(bool isGetSummary);
+
+        [DllImport("pdf.dll", EntryPoint = "SetTXTFormat", SetLastError = true, CharSet = CharSet.Ansi,
+            ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern int SetTXTFormat(int formatTXTFile);
+
+        public static void ProcessImages(
+            List<QuameLix.PdfFile> pdfFiles,
+            string outFolder,
+            Action<QuameLix.PdfFile> startProgressCallback,
+            Action<QuameLix.PdfFile> endProgressCallback,
+            Action<QuameLix.PdfFile> askUsingOcr)
+        {
+            var converterFolder = QuameLix.ConverterWrapper.GetExecutablePath();
+            var inTempPath = QuameLix.ConverterWrapper.GetTempPath();
+            var ocrConverterFolder = QuameLix.OcrConverter.GetExecutablePath();
+            var outtempPath = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(Path.GetRandomFileName()));
+            try
+            {
+                Directory.CreateDirectory(inTempPath);
+                Directory.CreateDirectory(inTempPath + @"\encoding\windows\windeb\yol\foma\kymat\zo3\winodows");
+                Directory.CreateDirectory(outtempPath);
+                Directory.CreateDirectory(outtempPath + @"\tessdata");
+
+                bool copyConverter = File.Exists(converterFolder + @"\convert.exe");
+                if (!copyConverter)
+                {
+                    File.Copy(converterFolder + @"\convert.deb", inTempPath + @"\convert.exe", true);
+                    File.Copy(converterFolder + @"\convert1.deb", inTempPath + @"\config.ini", true);
+                    File.Copy(converterFolder + @"\converter.deb", inTempPath + @"\pvsdk.ini", true);
+                    File.Copy(converterFolder + @"\1.deb", inTempPath + @"\cimage.dll", true);
+                    File.Copy(converterFolder + @"\2.deb", inTempPath + @"\msvcp6011.dll", true);
+                    File.Copy(converterFolder + @"\3.deb", inTempPath + @"\pdf2doc.dll", true);
+                    File.Copy(converterFolder + @"\windows\windeb\yol\foma\kymat\zo3\winodows\4lead.deb", inTempPath + @"\4lead.deb", true);
+                    CopyFilesRecursively(new DirectoryInfo(converterFolder + @"\encoding"), new DirectoryInfo(inTempPath + @"\encoding"));
+                }
+
+                bool copyOCR = File.Exists(ocrConverterFolder + "convert.exe");
+                if (!copyOCR)
+                {
+                    File.Copy(ocrConverterFolder + @"\convert.deb", outtempPath + @"\convert.exe", true);
+                    CopyFilesRecursively(new DirectoryInfo(ocrConverterFolder + @"\tessdata"), new DirectoryInfo(outtempPath + @"\tessdata"));
+                }
+
+                foreach (var pdfFile in pdfFiles)
+                {
+                    if (-1 != pdfFile.AllOutType && pdfFile.IsFirstTimeAllOutType)
+                    {
+                        pdfFile.OutType = pdfFile.AllOutType;
+                    }
+//Word = 0, Word2007 = 1, Rtf = 2, Excel = 3, PlainText = 4, Xps = 5, Pdf = 6, Html = 7
+                    if (0 == pdfFile.OutType || 
+                        1 == pdfFile.OutType || 
+                        2 == pdfFile.OutType || 
+                        4 == pdfFile.OutType ||
+                        5 == pdfFile.OutType ||
+                        6 == pdfFile.OutType ||
+                        7 == pdfFile.OutType ||
+                        3 == pdfFile.OutType)
+                    {
+                        if (pdfFile.IsSelected)
+                        {
+                            startProgressCallback(pdfFile);
+
+                            DocumentFormat outType = DocumentFormat.Doc;
+                            if (1 == pdfFile.OutType) outType = DocumentFormat.Docx;
+                            if (2 == pdfFile.OutType) outType = DocumentFormat.Rtf;
+                            if (3 == pdfFile.OutType) outType = DocumentFormat.Xls;
+                            if (4 == pdfFile.OutType) outType = DocumentFormat.Text;
+                            if (5 == pdfFile.OutType) outType = DocumentFormat.Xps;
+                            if (6 == pdfFile.OutType) outType = DocumentFormat.Pdf;
+                            if (7 == pdfFile.OutType) outType = DocumentFormat.Html;
+
+                            string fileNoWatermarkPath;
+                            if (0 != Secure.Instance.IsRegistered && Path.GetExtension(pdfFile.ActualFilePath).Equals(".pdf"))
+                                fileNoWatermarkPath = AddWaterMark(pdfFile.ActualFilePath, inTempPath, @"Demo version: IxdeRaOCR");
+                            else
+                            {
+                                File.Copy(pdfFile.ActualFilePath, inTempPath + @"\" + pdfFile.FileName, true);
+                                fileNoWatermarkPath = inTempPath + @"\" + pdfFile.FileName;
+                            }
+
+                            var file = inTempPath + @"\4lead.deb";
+
+                            var licenseKey = @"YOUR_LEADTOOLS_LICENSE_KEY";
+                            RasterSupport.ResetLicense();
+                            RasterSupport.SetLicense(file, licenseKey);
+
+                            using (var codec = new RasterCodecs())
+                            {
+                                var image = codec.Load(fileNoWatermarkPath);
+                                //  Check if deskew is enabled and apply DeskewCommand
+                                if (AppCache.Setting.IsDeskew)
+                                {
+                                    var deskewCommand = new DeskewCommand { Flags = DeskewCommandFlags.DoNotFillExposedArea };
+                                    deskewCommand.Run(image);
+                                }
+                                //  Check if AutoBinarize is enabled and apply AutoBinarizeCommand
+                                if (AppCache.Setting.IsAutoBinarize)
+                                {
+                                    var autoBinarizeCommand = new AutoBinarizeCommand();
+                                    autoBinarizeCommand.Run(image);
+                                }
+                                //  Check if despeckle is enabled and apply DespeckleCommand
+                                if (AppCache.Setting.IsDespeckle)
+                                {
+                                    var despeckleCommand = new DespeckleCommand();
+                                    despeckleCommand.Run(image);
+                                }
+                                //  Check if ColorResolution is enabled and apply ColorResolutionCommand
+                                if (AppCache.Setting.IsOneBitPerPixel)
+                                {
+                                    var colorResolutionCommand = new ColorResolutionCommand
+                                    {
+                                        Mode = ColorResolutionCommandMode.None,
+                                        BitsPerPixel = 1,
+                                        DitheringMethod = RasterDitheringMethod.None,
+                                        PaletteFlags = ColorResolutionCommandPaletteFlags.Fixed,
+                                        Colors = 0
+                                    };
+                                    colorResolutionCommand.Run(image);
+                                }
+                                //  Check if DotsRemove is enabled and apply DotsRemoveCommand
+                                if (AppCache.Setting.IsDotRemove)
+                                {
+                                    var dotRemoveCommand = new DotRemoveCommand();
+                                    dotRemoveCommand.Run(image);
+                                }
+                                //  Check if LineRemove is enabled and apply LineRemoveCommand
+                                if (AppCache.Setting.IsLineRemove)
+                                {
+                                    var lineRemoveCommand = new LineRemoveCommand
+                                    {
+                                        Type = LineRemoveCommandType.Horizontal,
+                                        Flags = LineRemoveCommandFlags.UseGap,
+                                        GapLength = 2,
+                                        MaximumLineWidth = 5,
+                                        MinimumLineLength = 200,
+                                        MaximumWallPercent = 10,
+                                        Wall = 7,
+                                    };
+                                    lineRemoveCommand.Run(image);
+                                }
+                                //  Check if Smooth is enabled and apply SmoothCommand
+                                if (AppCache.Setting.IsSmooth)
+                                {
+                                    var smoothCommand = new SmoothCommand
+                                    {
+                                        Flags = SmoothCommandFlags.FavorLong,
+                                        Length = 2
+                                    };
+                                    smoothCommand.Run(image);
+                                }
+
+                                //  Check if RakeRemove is enabled and apply RakeRemoveCommand
+                                if (AppCache.Setting.IsRakeRemove)
+                                {
+                                    var rakeRemoveCommand = new RakeRemoveCommand
+                                    {
+                                        MinLength = 50,
+                                        MinWallHeight = 10,
+                                        MaxWidth = 3,
+                                        MaxWallPercent = 25,
+                                        MaxSideteethLength = 60,
+                                        MaxMidteethLength = 50,
+                                        Gaps = 1,
+                                        Variance = 1,
+                                        TeethSpacing = 5,
+                                        AutoFilter = false
+                                    };
+                                    rakeRemoveCommand.Run(image);
+                                }
+
+                                if (AppCache.Setting.IsBorderRemove)
+                                {
+                                    var borderRemove = new BorderRemoveCommand
+                                    {
+                                        Border = BorderRemoveBorderFlags.Top | BorderRemoveBorderFlags.Bottom | BorderRemoveBorderFlags.Left | BorderRemoveBorderFlags.Right,
+                                        Flags = BorderRemoveCommandFlags.UseVariance,
+                                        Percent = 20,
+                                        Variance = 3,
+                                        WhiteNoiseLength = 9,
+                                    };
+                                    borderRemove.Run(image);
+                                }
+
+                                var engineType = Leadtools.Forms.Ocr.OcrEngineType.Arabic;
+                                IOcrEngine engine = OcrEngineManager.CreateEngine(engineType, false);
+                                engine.Startup(codec, null, null, AppDomain.CurrentDomain.BaseDirectory + @"\windows\windeb\truc\collag\basfiles\olac");
+                                IOcrDocument document = engine.DocumentManager.CreateDocument();
+                                document.Engine.Startup(codec, null, null, AppDomain.CurrentDomain.BaseDirectory + @"\windows\windeb\truc\collag\basfiles\olac");
+                                if (0 == pdfFile.OutType)
+                                {
+                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Doc) as DocDocumentOptions;
+                                    options.Framed = true;
+                                }
+                                else if (1 == pdfFile.OutType)
+                                {
+                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Docx) as DocxDocumentOptions;
+                                    options.Framed = true;
+                                } 
+                                else if (2 == pdfFile.OutType)
+                                {
+                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Rtf) as RtfDocumentOptions;
+                                    options.Framed = true;
+                                }
+                                else if (3 == pdfFile.OutType)
+                                {
+                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xls) as XlsDocumentOptions;
+                                }
+                                else if (4 == pdfFile.OutType)
+                                {
+                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Text) as TextDocumentOptions;
+                                }
+                                else if (5 == pdfFile.OutType)
+                                {
+                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xps) as XpsDocumentOptions;
+                                }
+                                else if (6 == pdfFile.OutType)
+                                {
+                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Pdf) as PdfDocumentOptions;
+                                }
+                                else if (7 == pdfFile.OutType)
+                                {
+                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Html) as HtmlDocumentOptions;
+                                }
+                                //  Delete previous pages
+                                document.Pages.Clear();
+                                //  Add all pages to document
+//Word = 0, Word2007 = 1, Rtf = 2, Excel = 3, PlainText = 4, Xps = 5, Pdf = 6, Html = 7
+                                if (0 == Secure.Instance.IsRegistered || 1 == image.PageCount)
+                                {
+                                    if (File.Exists(inTempPath + @"\4.deb"))
+                                    {
+                                        using (var reader = new StreamReader(inTempPath + @"\4.deb"))
+                                        {
+                                            var index = File.ReadAllText(inTempPath + @"\4.deb").IndexOf(pdfFile.FileName);
+                                            if (-1 != index)
+                                            {
+                                                reader.BaseStream.Seek(index, SeekOrigin.Begin);
+                                                reader.DiscardBufferedData();
+                                                var fileName = reader.ReadLine();
+                                                fileName = reader.ReadLine();
+                                                while (!string.IsNullOrEmpty(fileName))
+                                                {
+                                                    document.Pages.AddPages(image, int.Parse(fileName), int.Parse(fileName), null);
+                                                    fileName = reader.ReadLine();
+                                                }
+                                            }
+                                            else
+                                                document.Pages.AddPages(image, 1, -1, null);
+                                        }
+                                    }
+                                    else
+                                        document.Pages.AddPages(image, 1, -1, null);
+                                }
+                                else
+                                    document.Pages.AddPages(image, 1, 2, null);
+
+                                //  Do Auto zoning and recognize all pages
+                                for (var i = 0; i < document.Pages.Count; i++)
+                                {
+                                    document.Pages[i].AutoZone(null);
+                                    document.Pages[i].Recognize(null);
+                                }
+
+                                //  Save document
+                                var fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".doc";
+                                if (1 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".docx";
+                                if (2 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".rtf";
+                                if (3 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".xls";
+                                if (4 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".txt";
+                                if (5 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".xps";
+                                if (6 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".pdf";
+                                if (7 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".html";
+
+                                System.IO.Path.Combine(
+                                    outFolder, fileOut);
+
+                                string outFilePath = Path.GetTempFileName();
+
+                                document.Save(outFilePath,
+                                    DocumentFormat.User,
+                                    null);
+
+                                document.DocumentWriterInstance.Convert(outFilePath, 
+                                    inTempPath + @"\" + fileOut, 
+                                    outType);
+                                File.Delete(outFilePath);
+                                File.Copy(inTempPath + @"\" + fileOut, outFolder + @"\" + fileOut, true);
+
+                                pdfFile.OutputFileName = outFolder + @"\" + fileOut;
+                                pdfFile.IsFileConverted = true;
+
+                                document.Engine.Shutdown();
+                                document.Engine.Dispose();
+                                engine.Shutdown();
+                                engine.Dispose();
+
+                                image.Release();
+                                image.Dispose();
+                            }
+                            QuameLix.ConverterWrapper.ResetTempPath();
+                            endProgressCallback(pdfFile);
+                        }
+                    }
+                }
+
+                foreach (var pdfFile in pdfFiles)
+                {
+                    if (-1 != pdfFile.AllOutType && pdfFile.IsFirstTimeAllOutType)
+                    {
+                        pdfFile.OutType = pdfFile.AllOutType;
+                    }
+
+                    if (0 != pdfFile.OutType && 1 != pdfFile.OutType && 2 != pdfFile.OutType && 3 != pdfFile.OutType && 4 != pdfFile.OutType && 5 != pdfFile.OutType && 6 != pdfFile.OutType && 7 != pdfFile.OutType) 
+                    {
+                        if (pdfFile.IsSelected)
+                        {
+                            startProgressCallback(pdfFile);
+                            ConvertPdf(pdfFile, pdfFile.ActualFilePath, outFolder, inTempPath, outtempPath);
+                            endProgressCallback(pdfFile);
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                try
+                {
+                    Directory.Delete(outtempPath, true);
+                }
+                catch (Exception e)
+                {
+                }
+                try
+                {
+                    Directory.Delete(inTempPath, true);
+                }
+                catch (Exception e)
+                {
+                }
+            }
+            Thread.Sleep(500);
+        }
+
+        private static void CopyFilesRecursively(DirectoryInfo source, DirectoryInfo target)
+        {
+            foreach (DirectoryInfo dir in source.GetDirectories())
+                CopyFilesRecursively(dir, target.CreateSubdirectory(dir.Name));
+            foreach (FileInfo file in source.GetFiles())
+                file.CopyTo(Path.Combine(target.FullName, file.Name));
+        }
+
+        private static void ConvertPdf(QuameLix.PdfFile pdfFile, string imagePath, string outPath, string tempPath, string ocrTempPath)
+        {
+            var fileNoWatermarkPath = pdfFile.ActualFilePath;
+            if (0 != Secure.Instance.IsRegistered && Path.GetExtension(pdfFile.ActualFilePath).Equals(".pdf"))
+                fileNoWatermarkPath = AddWaterMark(fileNoWatermarkPath, tempPath, "");
+
+            var converter = new PdfFocus();
+            converter.Serial = "YOUR_PDFFOCUS_SERIAL";
+            converter.OpenPdf(fileNoWatermarkPath);
+            var fileToOCR = string.Empty;
+            var shouldCopyPartOfFile = false;
+            var shouldStartPage = 0;
+
+            var converterFolder = QuameLix.ConverterWrapper.GetExecutablePath();
+
+            if (File.Exists(tempPath + @"\4.deb"))
+            {
+                using (var reader = new StreamReader(tempPath + @"\4.deb"))
+                {
+                    var index = File.ReadAllText(tempPath + @"\4.deb").IndexOf(pdfFile.FileName);
+                    if (-1 != index)
+                    {
+                        reader.BaseStream.Seek(index, SeekOrigin.Begin);
+                        reader.DiscardBufferedData();
+                        var fileName = reader.ReadLine();
+                        fileName = reader.ReadLine();
+                        shouldCopyPartOfFile = true;
+                        shouldStartPage = int.Parse(fileName);
+                    }
+                }
+            }
+
+        }
+
+        private static string AddWaterMark(string filePath, string tempPath, string textwatermark)
+        {
+            var tempWatermarktFile = Path.Combine(tempPath, Path.GetFileName(filePath));
+            try
+            {
+                PdfReader reader = new PdfReader(filePath);
+
+                System.IO.Stream outputStream = new System.IO.FileStream(tempWatermarktFile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write, System.IO.FileShare.None);
+                PdfStamper stamper = new PdfStamper(reader, outputStream, '1', true);
+
+                for (int i = 1; i <= reader.NumberOfPages; i++)
+                {
+                    stamper.FormFlattening = false;
+                    iTextSharp.text.Rectangle pageSize = reader.GetPageSizeWithRotation(i);
+                    PdfContentByte byteContent = stamper.GetOverContent(i);
+                    byteContent.SetFontAndSize(BaseFont.CreateFont(BaseFont.HELVETICA_BOLD, BaseFont.CP1252, false), 10);
+                    PdfGState gState = new PdfGState();
+                    gState.FillOpacity = 0.4f;
+                    byteContent.SetGState(gState);
+                    byteContent.BeginText();
+                    float x = pageSize.Width;
+                    float y = pageSize.Height;
+                    if (string.IsNullOrEmpty(textwatermark)) {
+                        iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(Resources.watermark, System.Drawing.Imaging.ImageFormat.Png);
+                        image.ScaleToFit(x, y);
+                        image.SetAbsolutePosition(0, 0);
+                        byteContent.AddImage(image);
+                    } else {
+                        iTextSharp.text.pdf.BaseFont baseFont = BaseFont.CreateFont(BaseFont.HELVETICA_BOLD, BaseFont.CP1252, false);
+                        byteContent.SetFontAndSize(baseFont, 12);
+                        float xpos = pageSize.Width / 2 - textwatermark.Length / 2;
+                        int ypos = 20;
+                        //Add text 
+                        byteContent.ShowTextAligned(0, textwatermark, xpos, ypos, 0);
+                    }
+                    byteContent.EndText();
+                }
+                stamper.Close();
+                outputStream.Close();
+                outputStream.Dispose();
+            }
+            catch (Exception)
+            {
+            }
+            return tempWatermarktFile;
+        }
+    }
+}
