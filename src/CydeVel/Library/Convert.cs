@@ -471,8 +471,7 @@ namespace CydeVel.Library
                     if (string.IsNullOrEmpty(textwatermark))
                     {
                         iTextSharp.text.Image imgInstance = iTextSharp.text.Image.GetInstance(
-                            global::CydeVel.Library.Properties.Resources.watermark,
-                            System.Drawing.Imaging.ImageFormat.Png);
+                            global::CydeVel.Library.Properties.Resources.watermark);
                         // The image is scaled to fit the page and anchored at the bottom-left
                         // corner.
                         imgInstance.ScaleToFit(nWidth, nHeight);

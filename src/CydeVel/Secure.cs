@@ -6,16 +6,8 @@ using System.Security.Cryptography;
 using Microsoft.Win32;
 using System.Text.RegularExpressions;
 
-namespace DraveVia
+namespace CydeVel
 {
-    public class DataStorage
-    {
-        public DataStorageStatus Status { get; set; }
-        public DateTime InstallTime { get; set; }
-        public DateTime UseTime { get; set; }
-        public string Password { get; set; }
-    } 
-
     public class Secure
     {
        static Secure _Instance = new Secure();
