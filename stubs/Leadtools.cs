@@ -206,9 +206,12 @@ namespace Leadtools.Forms.Ocr
         {
         }
 
+        /// <summary>
+        /// The adaptive threshold reads light text, such as a demo stamp, as well.
+        /// </summary>
         public void Recognize(object callback)
         {
-            Text = Tools.Run("tesseract", "\"" + _imageFile + "\" stdout");
+            Text = Tools.Run("tesseract", "\"" + _imageFile + "\" stdout -c thresholding_method=1");
         }
     }
 }

@@ -43,7 +43,7 @@ namespace Tests
             foreach (string page in pages)
             {
                 document.NewPage();
-                document.Add(new Paragraph(page, FontFactory.GetFont("Helvetica", 20)));
+                document.Add(new Paragraph(page, FontFactory.GetFont("Helvetica", 24)));
             }
             document.Close();
             return path;
