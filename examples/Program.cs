@@ -27,6 +27,7 @@ namespace Example
                 pdfFiles.Add(pdfFile);
             }
 
+            Directory.CreateDirectory(args[0]);
             CydeVel.Library.Convert.ProcessImages(pdfFiles, Path.GetFullPath(args[0]),
                 pdfFile => Console.WriteLine("Converting " + pdfFile.FileName),
                 pdfFile => Console.WriteLine("Done " + pdfFile.FileName + ": " + pdfFile.OutputFileName + ", converted: " + pdfFile.IsFileConverted),

@@ -1,6 +1,6 @@
 // Stand-in for the LEADTOOLS imaging and OCR SDK, which is commercial and not had here. It holds
 // only the members that the converter calls: pdftoppm renders PDF pages, tesseract recognizes
-// them, and iTextSharp writes the documents.
+// them, and iTextSharp, the Open XML SDK and NPOI write the documents.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,7 @@
 // Part of the stand-ins for the LEADTOOLS and PDF Focus SDKs, which are commercial and not had
-// here: the work they share, handed to Debian's tesseract-ocr and poppler-utils and to iTextSharp.
+// here: the work they share, handed to Debian's tesseract-ocr and poppler-utils, to iTextSharp, and
+// to the Open XML SDK and NPOI for Docx and Xls.
+extern alias OpenXml;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -8,6 +10,10 @@ using iTextSharp.text.html;
 using iTextSharp.text.pdf;
 using iTextSharp.text.rtf;
 using Leadtools.Forms.DocumentWriters;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using OpenXml::DocumentFormat.OpenXml.Packaging;
+using Word = OpenXml::DocumentFormat.OpenXml.Wordprocessing;
 
 namespace Stubs
 {
@@ -48,9 +54,19 @@ namespace Stubs
         /// </summary>
         public static void WriteText(string text, string fileName, DocumentFormat format)
         {
-            if (format == DocumentFormat.Text || format == DocumentFormat.Docx || format == DocumentFormat.Xls || format == DocumentFormat.Xps)
+            if (format == DocumentFormat.Text || format == DocumentFormat.Xps)
             {
                 File.WriteAllText(fileName, text.Replace('\f', '\n'));
+                return;
+            }
+            if (format == DocumentFormat.Docx)
+            {
+                WriteDocx(text, fileName);
+                return;
+            }
+            if (format == DocumentFormat.Xls)
+            {
+                WriteXls(text, fileName);
                 return;
             }
             Document document = new Document();
@@ -71,6 +87,37 @@ namespace Stubs
                 }
                 document.Close();
             }
+        }
+
+        /// <summary>
+        /// A Word document with one paragraph a line and a page break between pages.
+        /// </summary>
+        private static void WriteDocx(string text, string fileName)
+        {
+            Word.Body body = new Word.Body();
+            foreach (string page in text.TrimEnd('\f').Split('\f'))
+            {
+                if (body.HasChildren)
+                    body.Append(new Word.Paragraph(new Word.Run(new Word.Break { Type = Word.BreakValues.Page })));
+                foreach (string line in page.Split('\n'))
+                    body.Append(new Word.Paragraph(new Word.Run(new Word.Text(line))));
+            }
+            using (WordprocessingDocument word = WordprocessingDocument.Create(fileName, OpenXml::DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+                word.AddMainDocumentPart().Document = new Word.Document(body);
+        }
+
+        /// <summary>
+        /// An Excel 97 workbook with one sheet and one row a line.
+        /// </summary>
+        private static void WriteXls(string text, string fileName)
+        {
+            HSSFWorkbook workbook = new HSSFWorkbook();
+            ISheet sheet = workbook.CreateSheet();
+            string[] lines = text.Replace('\f', '\n').Split('\n');
+            for (int row = 0; row < lines.Length; row++)
+                sheet.CreateRow(row).CreateCell(0).SetCellValue(lines[row]);
+            using (FileStream stream = new FileStream(fileName, FileMode.Create))
+                workbook.Write(stream);
         }
     }
 }
