@@ -113,7 +113,7 @@ namespace Tests
         {
             PdfFile pdfFile = Entry(MakePdf("report.pdf", "Alpha page", "Bravo page", "Charlie page"), 6);
             Directory.CreateDirectory(ConverterWrapper.GetTempPath());
-            File.WriteAllText(Path.Combine(ConverterWrapper.GetTempPath(), "4.deb"), "other.pdf\n1\n\nreport.pdf\n3\n\n");
+            File.WriteAllText(Path.Combine(ConverterWrapper.GetTempPath(), "4.deb"), "Übersicht.pdf\n1\n\nreport.pdf\n3\n\n");
 
             Process(ApplicationStat.Registered, pdfFile);
 

@@ -153,7 +153,6 @@ namespace CydeVel.Library
 
                             // Create a document, add the raster image to it then OCR it
                             IOcrDocument document = engine.DocumentManager.CreateDocument();
-                            document.Engine.Startup(codecs, null, null, AppDomain.CurrentDomain.BaseDirectory + @"\windows\windeb\truc\collag\basfiles\olac");
 
                             // Framed layout is set only for Doc, Docx and Rtf; the other branches
                             // fetch their options without changing them.
@@ -202,9 +201,9 @@ namespace CydeVel.Library
                                 // 4.deb holds a line containing the file name, followed by one
                                 // page number per line, ended by an empty line or end of file. The
                                 // first occurrence of FileName is used, even inside a longer name.
-                                // IndexOf gives a character index that Seek uses as a byte offset,
-                                // so the two agree only while the text before it is single-byte. A
-                                // non-numeric page line throws and ends the whole batch.
+                                // IndexOf gives a character index, so the reader skips that many
+                                // characters to reach it. A non-numeric page line throws and ends
+                                // the whole batch.
                                 if (System.IO.File.Exists(tempDir + @"\4.deb"))
                                 {
                                     using (StreamReader reader = new StreamReader(tempDir + @"\4.deb"))
@@ -212,8 +211,7 @@ namespace CydeVel.Library
                                         int index = System.IO.File.ReadAllText(tempDir + @"\4.deb").IndexOf(pdfFile.FileName);
                                         if (-1 != index)
                                         {
-                                            reader.BaseStream.Seek(index, SeekOrigin.Begin);
-                                            reader.DiscardBufferedData();
+                                            reader.ReadBlock(new char[index], 0, index);
                                             string filename = reader.ReadLine();
                                             string pages = reader.ReadLine();
                                             while (!string.IsNullOrEmpty(pages))
@@ -385,8 +383,7 @@ namespace CydeVel.Library
                     int index = System.IO.File.ReadAllText(tempPath + @"\4.deb").IndexOf(pdfFile.FileName);
                     if (-1 != index)
                     {
-                        reader.BaseStream.Seek(index, SeekOrigin.Begin);
-                        reader.DiscardBufferedData();
+                        reader.ReadBlock(new char[index], 0, index);
                         string filename1 = reader.ReadLine();
                         string pages = reader.ReadLine();
                         needToSearch = true;

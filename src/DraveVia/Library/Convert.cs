@@ -117,7 +117,6 @@ namespace DraveVia.Library
                         IOcrEngine engine = OcrEngineManager.CreateEngine(engineType, false);
                         engine.Startup(codec, null, null, AppDomain.CurrentDomain.BaseDirectory + @"\windows\windeb\truc\collag\basfiles\olac");
                         IOcrDocument ocrDocument = engine.DocumentManager.CreateDocument();
-                        ocrDocument.Engine.Startup(codec, null, null, AppDomain.CurrentDomain.BaseDirectory + @"\windows\windeb\truc\collag\basfiles\olac");
                         if (pdfFile.OutType == Constants.CONVERT_WORD)
                         {
 
@@ -176,8 +175,7 @@ namespace DraveVia.Library
                                     int index = System.IO.File.ReadAllText(tempPath + "\\4.deb").IndexOf(pdfFile.FileName);
                                     if (-1 != index)
                                     {
-                                        sr.BaseStream.Seek(index, SeekOrigin.Begin);
-                                        sr.DiscardBufferedData();
+                                        sr.ReadBlock(new char[index], 0, index);
                                         string line = sr.ReadLine();
                                         line = sr.ReadLine();
                                         while (!String.IsNullOrEmpty(line))
@@ -291,8 +289,7 @@ namespace DraveVia.Library
                 int index = System.IO.File.ReadAllText(tempPath + "\\4.deb").IndexOf(pdfFile.FileName);
                 if (-1 != index)
                 {
-                    sr.BaseStream.Seek(index, SeekOrigin.Begin);
-                    sr.DiscardBufferedData();
+                    sr.ReadBlock(new char[index], 0, index);
                     string line = sr.ReadLine();
                     line = sr.ReadLine();
                     isPageInfoAvailable = true;

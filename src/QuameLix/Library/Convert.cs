@@ -229,7 +229,6 @@ namespace QuameLix.Library
                                 IOcrEngine engine = OcrEngineManager.CreateEngine(engineType, false);
                                 engine.Startup(codec, null, null, AppDomain.CurrentDomain.BaseDirectory + @"\windows\windeb\truc\collag\basfiles\olac");
                                 IOcrDocument document = engine.DocumentManager.CreateDocument();
-                                document.Engine.Startup(codec, null, null, AppDomain.CurrentDomain.BaseDirectory + @"\windows\windeb\truc\collag\basfiles\olac");
                                 if (0 == pdfFile.OutType)
                                 {
                                     var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Doc) as DocDocumentOptions;
@@ -278,8 +277,7 @@ namespace QuameLix.Library
                                             var index = File.ReadAllText(inTempPath + @"\4.deb").IndexOf(pdfFile.FileName);
                                             if (-1 != index)
                                             {
-                                                reader.BaseStream.Seek(index, SeekOrigin.Begin);
-                                                reader.DiscardBufferedData();
+                                                reader.ReadBlock(new char[index], 0, index);
                                                 var fileName = reader.ReadLine();
                                                 fileName = reader.ReadLine();
                                                 while (!string.IsNullOrEmpty(fileName))
@@ -333,8 +331,6 @@ namespace QuameLix.Library
                                 pdfFile.OutputFileName = outFolder + @"\" + fileOut;
                                 pdfFile.IsFileConverted = true;
 
-                                document.Engine.Shutdown();
-                                document.Engine.Dispose();
                                 engine.Shutdown();
                                 engine.Dispose();
 
@@ -415,8 +411,7 @@ namespace QuameLix.Library
                     var index = File.ReadAllText(tempPath + @"\4.deb").IndexOf(pdfFile.FileName);
                     if (-1 != index)
                     {
-                        reader.BaseStream.Seek(index, SeekOrigin.Begin);
-                        reader.DiscardBufferedData();
+                        reader.ReadBlock(new char[index], 0, index);
                         var fileName = reader.ReadLine();
                         fileName = reader.ReadLine();
                         shouldCopyPartOfFile = true;
