@@ -36,6 +36,15 @@ namespace SautinSoft
         }
 
         /// <summary>
+        /// Forgets the opened file; OpenPdf keeps no handle on it.
+        /// </summary>
+        public void ClosePdf()
+        {
+            _pdfFile = null;
+            PageCount = 0;
+        }
+
+        /// <summary>
         /// Writes the text of pages fromPage to toPage as an RTF document; text over graphics
         /// keeps the page layout.
         /// </summary>

@@ -395,7 +395,6 @@ namespace CydeVel.Library
             // With no pages nothing is written and the file stays unconverted.
             if (f.PageCount > 0)
             {
-                f.OpenPdf(filePath);
                 if (pdfFile.OutType == 2) // Word
                 {
                     filename = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".doc";
@@ -431,6 +430,7 @@ namespace CydeVel.Library
                 pdfFile.IsFileConverted = true;
                 System.Threading.Thread.Sleep(1000);
             }
+            f.ClosePdf();
         }
 
         /// <summary>

@@ -285,20 +285,20 @@ namespace DraveVia.Library
             string ownPath = ConverterWrapper.GetExecutablePath();
             if (System.IO.File.Exists(tempPath + "\\4.deb"))
             {
-                StreamReader sr = new StreamReader(tempPath + "\\4.deb");
-                int index = System.IO.File.ReadAllText(tempPath + "\\4.deb").IndexOf(pdfFile.FileName);
-                if (-1 != index)
+                using (StreamReader sr = new StreamReader(tempPath + "\\4.deb"))
                 {
-                    sr.ReadBlock(new char[index], 0, index);
-                    string line = sr.ReadLine();
-                    line = sr.ReadLine();
-                    isPageInfoAvailable = true;
-                    possibleImgPages = Int32.Parse(line);
+                    int index = System.IO.File.ReadAllText(tempPath + "\\4.deb").IndexOf(pdfFile.FileName);
+                    if (-1 != index)
+                    {
+                        sr.ReadBlock(new char[index], 0, index);
+                        string line = sr.ReadLine();
+                        line = sr.ReadLine();
+                        isPageInfoAvailable = true;
+                        possibleImgPages = Int32.Parse(line);
+                    }
                 }
-                sr.Close();
             }
-            if (f.PageCount<=0) return;
-            f.OpenPdf(inputPath);
+            if (f.PageCount<=0) { f.ClosePdf(); return; }
 
             if (pdfFile.OutType == 2)
             {
@@ -330,6 +330,7 @@ namespace DraveVia.Library
             }
             pdfFile.OutputFileName = outPath + "\\" + tempOutFile;
             pdfFile.IsFileConverted = true;
+            f.ClosePdf();
             Thread.Sleep(1000);
         }
 

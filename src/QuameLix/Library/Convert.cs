@@ -419,7 +419,7 @@ namespace QuameLix.Library
                     }
                 }
             }
-
+            converter.ClosePdf();
         }
 
         private static string AddWaterMark(string filePath, string tempPath, string textwatermark)
