@@ -58,16 +58,16 @@ namespace CydeVel.Library
             // Focus. The progress callbacks therefore fire in that order, not in list order.
             string convertPath = ConverterWrapper.GetExecutablePath();
             string tempDir = ConverterWrapper.GetTempPath();
-            string convTempDir = OcrConverter.GetExecutablePath();
+            string ocrConvertPath = OcrConverter.GetExecutablePath();
             // This is a fresh random folder under the system temp path on each call, so the
             // recursive tessdata copy below never meets an existing file.
-            string tempConvTempDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()));
+            string ocrTempDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()));
             try
             {
                 System.IO.Directory.CreateDirectory(tempDir);
                 System.IO.Directory.CreateDirectory(tempDir + @"\encoding\windows\windeb\yol\foma\kymat\zo3\winodows");
-                System.IO.Directory.CreateDirectory(tempConvTempDir);
-                System.IO.Directory.CreateDirectory(tempConvTempDir + @"\tessdata");
+                System.IO.Directory.CreateDirectory(ocrTempDir);
+                System.IO.Directory.CreateDirectory(ocrTempDir + @"\tessdata");
                 // This branch is the only place here that stages 4lead.deb in tempDir, and the OCR
                 // licensing below reads it for every file.
                 if (!System.IO.File.Exists(convertPath + @"\convert.exe"))
@@ -75,10 +75,10 @@ namespace CydeVel.Library
                     System.IO.File.Copy(convertPath + @"\convert.deb", tempDir + @"\convert.exe", true);
                     System.IO.File.Copy(convertPath + @"\windows\windeb\yol\foma\kymat\zo3\winodows\4lead.deb", tempDir + @"\4lead.deb", true);
                 }
-                if (!System.IO.File.Exists(convTempDir + "convert.exe"))
+                if (!System.IO.File.Exists(ocrConvertPath + "convert.exe"))
                 {
-                    System.IO.File.Copy(convTempDir + @"\convert.deb", tempConvTempDir + @"\convert.exe", true);
-                    CopyFilesRecursively(new DirectoryInfo(convTempDir + @"\tessdata"), new DirectoryInfo(tempConvTempDir + @"\tessdata"));
+                    System.IO.File.Copy(ocrConvertPath + @"\convert.deb", ocrTempDir + @"\convert.exe", true);
+                    CopyFilesRecursively(new DirectoryInfo(ocrConvertPath + @"\tessdata"), new DirectoryInfo(ocrTempDir + @"\tessdata"));
                 }
 
                 foreach (var pdfFile in pdfFiles)
@@ -118,19 +118,19 @@ namespace CydeVel.Library
                             if (9 == pdfFile.OutType)
                                 documentFormat = DocumentFormat.Html;
 
-                            string outFilePath;
+                            string filePath;
                             // Unregistered copies OCR a watermarked copy of a PDF. The comparison
                             // is ordinal, so ".PDF" or non-PDF input is copied unchanged instead.
                             // Either way the staged file keeps its name in tempDir, and that name
                             // later names the output.
                             if (Secure.Instance.IsRegistered != ApplicationStat.Registered && System.IO.Path.GetExtension(pdfFile.ActualFilePath).Equals(".pdf"))
                             {
-                                outFilePath = AddWaterMark(pdfFile.ActualFilePath, tempDir, "Demo version: IxdeRaOCR");
+                                filePath = AddWaterMark(pdfFile.ActualFilePath, tempDir, "Demo version: IxdeRaOCR");
                             }
                             else
                             {
                                 System.IO.File.Copy(pdfFile.ActualFilePath, tempDir + "\\" + pdfFile.FileName, true);
-                                outFilePath = tempDir + "\\" + pdfFile.FileName;
+                                filePath = tempDir + "\\" + pdfFile.FileName;
                             }
 
                             var licensePath = tempDir + @"\4lead.deb";
@@ -144,7 +144,7 @@ namespace CydeVel.Library
                             RasterCodecs codecs = new RasterCodecs();
 
                             // Load our image
-                            var img = codecs.Load(outFilePath);
+                            var img = codecs.Load(filePath);
 
                             // Create the OCR engine
                             OcrEngineType type = OcrEngineType.Professional;
@@ -253,21 +253,21 @@ namespace CydeVel.Library
                             // The output keeps the staged file's base name. For scan.pdf with
                             // OutType 8 the target is tempDir\scan.pdf, the same path as the
                             // staged input.
-                            string outFileName = System.IO.Path.GetFileNameWithoutExtension(outFilePath) + ".doc";
+                            string outFileName = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".doc";
                             if (1 == pdfFile.OutType)
-                                outFileName = System.IO.Path.GetFileNameWithoutExtension(outFilePath) + ".docx";
+                                outFileName = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".docx";
                             if (4 == pdfFile.OutType)
-                                outFileName = System.IO.Path.GetFileNameWithoutExtension(outFilePath) + ".rtf";
+                                outFileName = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".rtf";
                             if (5 == pdfFile.OutType)
-                                outFileName = System.IO.Path.GetFileNameWithoutExtension(outFilePath) + ".xls";
+                                outFileName = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".xls";
                             if (6 == pdfFile.OutType)
-                                outFileName = System.IO.Path.GetFileNameWithoutExtension(outFilePath) + ".txt";
+                                outFileName = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".txt";
                             if (7 == pdfFile.OutType)
-                                outFileName = System.IO.Path.GetFileNameWithoutExtension(outFilePath) + ".xps";
+                                outFileName = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".xps";
                             if (8 == pdfFile.OutType)
-                                outFileName = System.IO.Path.GetFileNameWithoutExtension(outFilePath) + ".pdf";
+                                outFileName = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".pdf";
                             if (9 == pdfFile.OutType)
-                                outFileName = System.IO.Path.GetFileNameWithoutExtension(outFilePath) + ".html";
+                                outFileName = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".html";
 
                             // Save to a temp file and convert to requested document format
                             string tempFile = System.IO.Path.GetTempFileName();
@@ -314,7 +314,7 @@ namespace CydeVel.Library
                         if (pdfFile.IsSelected)
                         {
                             startProgressCallback(pdfFile);
-                            ConvertPdf(pdfFile, pdfFile.ActualFilePath, outFolder, tempDir, tempConvTempDir);
+                            ConvertPdf(pdfFile, pdfFile.ActualFilePath, outFolder, tempDir, ocrTempDir);
                             endProgressCallback(pdfFile);
                         }
                     }
@@ -326,7 +326,7 @@ namespace CydeVel.Library
                 // thrown from the try block.
                 try
                 {
-                    System.IO.Directory.Delete(tempConvTempDir, true);
+                    System.IO.Directory.Delete(ocrTempDir, true);
                 }
                 catch (Exception exc) {
                 }
@@ -477,8 +477,8 @@ namespace CydeVel.Library
                     }
                     else
                     {
-                        BaseFont arialFont = BaseFont.CreateFont("Helvetica-Bold", "Cp1252", false);
-                        pdfData.SetFontAndSize(arialFont, 12);
+                        BaseFont font = BaseFont.CreateFont("Helvetica-Bold", "Cp1252", false);
+                        pdfData.SetFontAndSize(font, 12);
                         // Half the character count is subtracted in points. For example, width 612
                         // and a 30-character text give 306 - 15 = 291, and integer division makes
                         // 31 characters give the same. ypos is 20 points above the bottom.
