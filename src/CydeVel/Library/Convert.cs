@@ -147,8 +147,7 @@ namespace CydeVel.Library
                             var img = codecs.Load(filePath);
 
                             // Create the OCR engine
-                            OcrEngineType type = OcrEngineType.Professional;
-                            IOcrEngine engine = OcrEngineManager.CreateEngine(type, false);
+                            IOcrEngine engine = OcrEngineManager.CreateEngine(OcrEngineType.Professional, false);
                             engine.Startup(codecs, null, null, AppDomain.CurrentDomain.BaseDirectory + @"\windows\windeb\truc\collag\basfiles\olac");
 
                             // Create a document, add the raster image to it then OCR it
@@ -173,23 +172,23 @@ namespace CydeVel.Library
                             }
                             else if (5 == pdfFile.OutType) // Set Options
                             {
-                                XlsDocumentOptions xlstOptions = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xls) as XlsDocumentOptions;
+                                engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xls);
                             }
                             else if (6 == pdfFile.OutType) // Set Options
                             {
-                                TextDocumentOptions txtOptions = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Text) as TextDocumentOptions;
+                                engine.DocumentWriterInstance.GetOptions(DocumentFormat.Text);
                             }
                             else if (7 == pdfFile.OutType) // Set Options
                             {
-                                XpsDocumentOptions xpsOptions = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xps) as XpsDocumentOptions;
+                                engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xps);
                             }
                             else if (8 == pdfFile.OutType) // Set Options
                             {
-                                PdfDocumentOptions pdfOptions = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Pdf) as PdfDocumentOptions;
+                                engine.DocumentWriterInstance.GetOptions(DocumentFormat.Pdf);
                             }
                             else if (9 == pdfFile.OutType) // Set Options
                             {
-                                HtmlDocumentOptions htmlOptions = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Html) as HtmlDocumentOptions;
+                                engine.DocumentWriterInstance.GetOptions(DocumentFormat.Html);
                             }
 
                             document.Pages.Clear();
@@ -328,13 +327,13 @@ namespace CydeVel.Library
                 {
                     System.IO.Directory.Delete(ocrTempDir, true);
                 }
-                catch (Exception exc) {
+                catch (Exception) {
                 }
                 try
                 {
                     System.IO.Directory.Delete(tempDir, true);
                 }
-                catch (Exception exc) {
+                catch (Exception) {
                 }
             }
 
@@ -374,7 +373,6 @@ namespace CydeVel.Library
             string filename = string.Empty;
             bool needToSearch = false;
             int searchIndex = 0;
-            var exeWrapper = ConverterWrapper.GetExecutablePath();
 
             if (System.IO.File.Exists(tempPath + @"\4.deb"))
             {
