@@ -113,55 +113,46 @@ namespace DraveVia.Library
                         RasterCodecs codec = new RasterCodecs();
                         
                         RasterImage image = codec.Load(filePath);
-                        OcrEngineType engineType = OcrEngineType.Professional;
-                        IOcrEngine engine = OcrEngineManager.CreateEngine(engineType, false);
+                        IOcrEngine engine = OcrEngineManager.CreateEngine(OcrEngineType.Professional, false);
                         engine.Startup(codec, null, null, AppDomain.CurrentDomain.BaseDirectory + @"\windows\windeb\truc\collag\basfiles\olac");
                         IOcrDocument ocrDocument = engine.DocumentManager.CreateDocument();
                         if (pdfFile.OutType == Constants.CONVERT_WORD)
                         {
 
-                            DocumentOptions option = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Doc);
-                            DocDocumentOptions option2 = option as DocDocumentOptions;
-                            option2.Framed = true;
+                            DocDocumentOptions options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Doc) as DocDocumentOptions;
+                            options.Framed = true;
                         }
                         else  if (Constants.CONVERT_WORD_DOCX == pdfFile.OutType)
                         {
 
-                            DocumentOptions option = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Docx);
-                            DocxDocumentOptions option2 = option as DocxDocumentOptions;
-                            option2.Framed = true;
+                            DocxDocumentOptions options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Docx) as DocxDocumentOptions;
+                            options.Framed = true;
                         }
                         else  if (Constants.CONVERT_RICHTEXT == pdfFile.OutType)
                         {
-                            DocumentOptions option = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Rtf);
-                            RtfDocumentOptions option2 = option as RtfDocumentOptions;
-                            option2.Framed = true;
+                            RtfDocumentOptions options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Rtf) as RtfDocumentOptions;
+                            options.Framed = true;
                         }
                         else  if (Constants.CONVERT_EXCEL == pdfFile.OutType)
                         {
 
-                            DocumentOptions option = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xls);
-                            XlsDocumentOptions option2 = option as XlsDocumentOptions;
+                            engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xls);
                         }
                         else  if (Constants.CONVERT_PLAINTEXT == pdfFile.OutType)
                         {
-                            DocumentOptions option = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Text);
-                            TextDocumentOptions option2 = option as TextDocumentOptions;
+                            engine.DocumentWriterInstance.GetOptions(DocumentFormat.Text);
                         }
                         else  if (Constants.CONVERT_SPEC == pdfFile.OutType)
                         {
-                            DocumentOptions option = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xps);
-                            XpsDocumentOptions option2 = option as XpsDocumentOptions;
+                            engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xps);
                         }
                         else  if (Constants.CONVERT_PDF == pdfFile.OutType)
                         {
-                            DocumentOptions option = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Pdf);
-                            PdfDocumentOptions option2 = option as PdfDocumentOptions;
+                            engine.DocumentWriterInstance.GetOptions(DocumentFormat.Pdf);
                         }
                         else  if (Constants.CONVERT_HTML == pdfFile.OutType)
                         {
-                            DocumentOptions option = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Html);
-                            HtmlDocumentOptions option2 = option as HtmlDocumentOptions;
+                            engine.DocumentWriterInstance.GetOptions(DocumentFormat.Html);
                         }
 
                         ocrDocument.Pages.Clear();
@@ -202,8 +193,7 @@ namespace DraveVia.Library
                             ocrDocument.Pages[i].Recognize(null);
                         }
 
-                        string docFilePath ;
-                        docFilePath = Path.GetFileNameWithoutExtension(filePath) + ".doc";
+                        string docFilePath = Path.GetFileNameWithoutExtension(filePath) + ".doc";
                         if (Constants.CONVERT_WORD_DOCX == pdfFile.OutType)
                             docFilePath = Path.GetFileNameWithoutExtension(filePath) + ".docx";
                         if (Constants.CONVERT_RICHTEXT == pdfFile.OutType)
@@ -235,7 +225,7 @@ namespace DraveVia.Library
                     {
                         pdfFile.OutType = pdfFile.AllOutType;
                     }
-                    if (pdfFile.OutType == Constants.CONVERT_WORD || pdfFile.OutType == Constants.CONVERT_WORD_DOCX || pdfFile.OutType == Constants.CONVERT_HTML || pdfFile.OutType == Constants.CONVERT_RICHTEXT || pdfFile.OutType == Constants.CONVERT_EXCEL || pdfFile.OutType == Constants.CONVERT_PLAINTEXT || pdfFile.OutType == Constants.CONVERT_SPEC || pdfFile.OutType == Constants.CONVERT_PDF || true != pdfFile.IsSelected) { continue; }
+                    if (pdfFile.OutType == Constants.CONVERT_WORD || pdfFile.OutType == Constants.CONVERT_WORD_DOCX || pdfFile.OutType == Constants.CONVERT_HTML || pdfFile.OutType == Constants.CONVERT_RICHTEXT || pdfFile.OutType == Constants.CONVERT_EXCEL || pdfFile.OutType == Constants.CONVERT_PLAINTEXT || pdfFile.OutType == Constants.CONVERT_SPEC || pdfFile.OutType == Constants.CONVERT_PDF || !pdfFile.IsSelected) { continue; }
                     else
                     {
                         startProgressCallback(pdfFile);
@@ -258,13 +248,11 @@ namespace DraveVia.Library
         {
             //This method copies all the files of a directory to another directory.
 
-            DirectoryInfo[] dirs = source.GetDirectories();
-            foreach (DirectoryInfo dir in dirs)
+            foreach (DirectoryInfo dir in source.GetDirectories())
             {
                 CopyFilesRecursively(dir, target.CreateSubdirectory(dir.Name));
             }
-            FileInfo[] files = source.GetFiles();
-            foreach (FileInfo file in files)
+            foreach (FileInfo file in source.GetFiles())
             {
                 file.CopyTo(Path.Combine(target.FullName, file.Name));
             }
@@ -282,7 +270,6 @@ namespace DraveVia.Library
             string tempOutFile = string.Empty;
             bool isPageInfoAvailable = false;
             int possibleImgPages = 0;
-            string ownPath = ConverterWrapper.GetExecutablePath();
             if (System.IO.File.Exists(tempPath + "\\4.deb"))
             {
                 using (StreamReader sr = new StreamReader(tempPath + "\\4.deb"))
@@ -384,7 +371,7 @@ namespace DraveVia.Library
                 outPutStream.Close();
                 outPutStream.Dispose();
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
             }
             return outputPath;
