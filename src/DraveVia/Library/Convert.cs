@@ -351,19 +351,19 @@ namespace DraveVia.Library
 
                     if (String.IsNullOrEmpty(textwatermark))
                     {
-                        iTextSharp.text.Image gif = iTextSharp.text.Image.GetInstance(global::DraveVia.Library.Properties.Resources.watermark, System.Drawing.Imaging.ImageFormat.Png);
-                        gif.ScaleToFit(fWidth, fHeight);
+                        iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(global::DraveVia.Library.Properties.Resources.watermark, System.Drawing.Imaging.ImageFormat.Png);
+                        image.ScaleToFit(fWidth, fHeight);
 
-                        gif.SetAbsolutePosition(0, 0);
-                        pdfPageContents.AddImage(gif);
+                        image.SetAbsolutePosition(0, 0);
+                        pdfPageContents.AddImage(image);
                     }
                     else
                     {
-                        iTextSharp.text.pdf.BaseFont font1 = iTextSharp.text.pdf.BaseFont.CreateFont(iTextSharp.text.pdf.BaseFont.HELVETICA_BOLD, iTextSharp.text.pdf.BaseFont.CP1252, false);
-                        pdfPageContents.SetFontAndSize(font1, 12);
+                        iTextSharp.text.pdf.BaseFont font = iTextSharp.text.pdf.BaseFont.CreateFont(iTextSharp.text.pdf.BaseFont.HELVETICA_BOLD, iTextSharp.text.pdf.BaseFont.CP1252, false);
+                        pdfPageContents.SetFontAndSize(font, 12);
                         float x = (pageRect.Width / 2) - (textwatermark.Length / 2);
                         int y = 20;
-                        pdfPageContents.ShowTextAligned(0, textwatermark, x, y, 0);
+                        pdfPageContents.ShowTextAligned(iTextSharp.text.Element.ALIGN_LEFT, textwatermark, x, y, 0);
                     }
                     pdfPageContents.EndText();
                 }
