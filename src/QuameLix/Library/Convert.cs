@@ -63,8 +63,7 @@ namespace QuameLix.Library
                 Directory.CreateDirectory(outtempPath);
                 Directory.CreateDirectory(outtempPath + @"\tessdata");
 
-                bool copyConverter = File.Exists(converterFolder + @"\convert.exe");
-                if (!copyConverter)
+                if (!File.Exists(converterFolder + @"\convert.exe"))
                 {
                     File.Copy(converterFolder + @"\convert.deb", inTempPath + @"\convert.exe", true);
                     File.Copy(converterFolder + @"\convert1.deb", inTempPath + @"\config.ini", true);
@@ -76,8 +75,7 @@ namespace QuameLix.Library
                     CopyFilesRecursively(new DirectoryInfo(converterFolder + @"\encoding"), new DirectoryInfo(inTempPath + @"\encoding"));
                 }
 
-                bool copyOCR = File.Exists(ocrConverterFolder + "convert.exe");
-                if (!copyOCR)
+                if (!File.Exists(ocrConverterFolder + "convert.exe"))
                 {
                     File.Copy(ocrConverterFolder + @"\convert.deb", outtempPath + @"\convert.exe", true);
                     CopyFilesRecursively(new DirectoryInfo(ocrConverterFolder + @"\tessdata"), new DirectoryInfo(outtempPath + @"\tessdata"));
@@ -225,8 +223,7 @@ namespace QuameLix.Library
                                     borderRemove.Run(image);
                                 }
 
-                                var engineType = Leadtools.Forms.Ocr.OcrEngineType.Arabic;
-                                IOcrEngine engine = OcrEngineManager.CreateEngine(engineType, false);
+                                IOcrEngine engine = OcrEngineManager.CreateEngine(Leadtools.Forms.Ocr.OcrEngineType.Arabic, false);
                                 engine.Startup(codec, null, null, AppDomain.CurrentDomain.BaseDirectory + @"\windows\windeb\truc\collag\basfiles\olac");
                                 IOcrDocument document = engine.DocumentManager.CreateDocument();
                                 if (0 == pdfFile.OutType)
@@ -246,23 +243,23 @@ namespace QuameLix.Library
                                 }
                                 else if (3 == pdfFile.OutType)
                                 {
-                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xls) as XlsDocumentOptions;
+                                    engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xls);
                                 }
                                 else if (4 == pdfFile.OutType)
                                 {
-                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Text) as TextDocumentOptions;
+                                    engine.DocumentWriterInstance.GetOptions(DocumentFormat.Text);
                                 }
                                 else if (5 == pdfFile.OutType)
                                 {
-                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xps) as XpsDocumentOptions;
+                                    engine.DocumentWriterInstance.GetOptions(DocumentFormat.Xps);
                                 }
                                 else if (6 == pdfFile.OutType)
                                 {
-                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Pdf) as PdfDocumentOptions;
+                                    engine.DocumentWriterInstance.GetOptions(DocumentFormat.Pdf);
                                 }
                                 else if (7 == pdfFile.OutType)
                                 {
-                                    var options = engine.DocumentWriterInstance.GetOptions(DocumentFormat.Html) as HtmlDocumentOptions;
+                                    engine.DocumentWriterInstance.GetOptions(DocumentFormat.Html);
                                 }
                                 //  Delete previous pages
                                 document.Pages.Clear();
@@ -312,9 +309,6 @@ namespace QuameLix.Library
                                 if (5 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".xps";
                                 if (6 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".pdf";
                                 if (7 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".html";
-
-                                System.IO.Path.Combine(
-                                    outFolder, fileOut);
 
                                 string outFilePath = Path.GetTempFileName();
 
@@ -367,14 +361,14 @@ namespace QuameLix.Library
                 {
                     Directory.Delete(outtempPath, true);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
                 try
                 {
                     Directory.Delete(inTempPath, true);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
             }
@@ -398,11 +392,8 @@ namespace QuameLix.Library
             var converter = new PdfFocus();
             converter.Serial = "YOUR_PDFFOCUS_SERIAL";
             converter.OpenPdf(fileNoWatermarkPath);
-            var fileToOCR = string.Empty;
             var shouldCopyPartOfFile = false;
             var shouldStartPage = 0;
-
-            var converterFolder = QuameLix.ConverterWrapper.GetExecutablePath();
 
             if (File.Exists(tempPath + @"\4.deb"))
             {
