@@ -55,13 +55,13 @@ namespace QuameLix.Library
             var converterFolder = QuameLix.ConverterWrapper.GetExecutablePath();
             var inTempPath = QuameLix.ConverterWrapper.GetTempPath();
             var ocrConverterFolder = QuameLix.OcrConverter.GetExecutablePath();
-            var outtempPath = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(Path.GetRandomFileName()));
+            var ocrTempPath = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(Path.GetRandomFileName()));
             try
             {
                 Directory.CreateDirectory(inTempPath);
                 Directory.CreateDirectory(inTempPath + @"\encoding\windows\windeb\yol\foma\kymat\zo3\winodows");
-                Directory.CreateDirectory(outtempPath);
-                Directory.CreateDirectory(outtempPath + @"\tessdata");
+                Directory.CreateDirectory(ocrTempPath);
+                Directory.CreateDirectory(ocrTempPath + @"\tessdata");
 
                 if (!File.Exists(converterFolder + @"\convert.exe"))
                 {
@@ -77,8 +77,8 @@ namespace QuameLix.Library
 
                 if (!File.Exists(ocrConverterFolder + "convert.exe"))
                 {
-                    File.Copy(ocrConverterFolder + @"\convert.deb", outtempPath + @"\convert.exe", true);
-                    CopyFilesRecursively(new DirectoryInfo(ocrConverterFolder + @"\tessdata"), new DirectoryInfo(outtempPath + @"\tessdata"));
+                    File.Copy(ocrConverterFolder + @"\convert.deb", ocrTempPath + @"\convert.exe", true);
+                    CopyFilesRecursively(new DirectoryInfo(ocrConverterFolder + @"\tessdata"), new DirectoryInfo(ocrTempPath + @"\tessdata"));
                 }
 
                 foreach (var pdfFile in pdfFiles)
@@ -110,24 +110,24 @@ namespace QuameLix.Library
                             if (6 == pdfFile.OutType) outType = DocumentFormat.Pdf;
                             if (7 == pdfFile.OutType) outType = DocumentFormat.Html;
 
-                            string fileNoWatermarkPath;
+                            string filePath;
                             if (0 != Secure.Instance.IsRegistered && Path.GetExtension(pdfFile.ActualFilePath).Equals(".pdf"))
-                                fileNoWatermarkPath = AddWaterMark(pdfFile.ActualFilePath, inTempPath, @"Demo version: IxdeRaOCR");
+                                filePath = AddWaterMark(pdfFile.ActualFilePath, inTempPath, @"Demo version: IxdeRaOCR");
                             else
                             {
                                 File.Copy(pdfFile.ActualFilePath, inTempPath + @"\" + pdfFile.FileName, true);
-                                fileNoWatermarkPath = inTempPath + @"\" + pdfFile.FileName;
+                                filePath = inTempPath + @"\" + pdfFile.FileName;
                             }
 
-                            var file = inTempPath + @"\4lead.deb";
+                            var licenseFile = inTempPath + @"\4lead.deb";
 
                             var licenseKey = @"YOUR_LEADTOOLS_LICENSE_KEY";
                             RasterSupport.ResetLicense();
-                            RasterSupport.SetLicense(file, licenseKey);
+                            RasterSupport.SetLicense(licenseFile, licenseKey);
 
                             using (var codec = new RasterCodecs())
                             {
-                                var image = codec.Load(fileNoWatermarkPath);
+                                var image = codec.Load(filePath);
                                 //  Check if deskew is enabled and apply DeskewCommand
                                 if (AppCache.Setting.IsDeskew)
                                 {
@@ -275,12 +275,12 @@ namespace QuameLix.Library
                                             if (-1 != index)
                                             {
                                                 reader.ReadBlock(new char[index], 0, index);
-                                                var fileName = reader.ReadLine();
-                                                fileName = reader.ReadLine();
-                                                while (!string.IsNullOrEmpty(fileName))
+                                                var line = reader.ReadLine();
+                                                line = reader.ReadLine();
+                                                while (!string.IsNullOrEmpty(line))
                                                 {
-                                                    document.Pages.AddPages(image, int.Parse(fileName), int.Parse(fileName), null);
-                                                    fileName = reader.ReadLine();
+                                                    document.Pages.AddPages(image, int.Parse(line), int.Parse(line), null);
+                                                    line = reader.ReadLine();
                                                 }
                                             }
                                             else
@@ -301,25 +301,25 @@ namespace QuameLix.Library
                                 }
 
                                 //  Save document
-                                var fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".doc";
-                                if (1 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".docx";
-                                if (2 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".rtf";
-                                if (3 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".xls";
-                                if (4 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".txt";
-                                if (5 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".xps";
-                                if (6 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".pdf";
-                                if (7 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(fileNoWatermarkPath) + ".html";
+                                var fileOut = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".doc";
+                                if (1 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".docx";
+                                if (2 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".rtf";
+                                if (3 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".xls";
+                                if (4 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".txt";
+                                if (5 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".xps";
+                                if (6 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".pdf";
+                                if (7 == pdfFile.OutType) fileOut = System.IO.Path.GetFileNameWithoutExtension(filePath) + ".html";
 
-                                string outFilePath = Path.GetTempFileName();
+                                string tempFile = Path.GetTempFileName();
 
-                                document.Save(outFilePath,
+                                document.Save(tempFile,
                                     DocumentFormat.User,
                                     null);
 
-                                document.DocumentWriterInstance.Convert(outFilePath, 
+                                document.DocumentWriterInstance.Convert(tempFile, 
                                     inTempPath + @"\" + fileOut, 
                                     outType);
-                                File.Delete(outFilePath);
+                                File.Delete(tempFile);
                                 File.Copy(inTempPath + @"\" + fileOut, outFolder + @"\" + fileOut, true);
 
                                 pdfFile.OutputFileName = outFolder + @"\" + fileOut;
@@ -349,7 +349,7 @@ namespace QuameLix.Library
                         if (pdfFile.IsSelected)
                         {
                             startProgressCallback(pdfFile);
-                            ConvertPdf(pdfFile, pdfFile.ActualFilePath, outFolder, inTempPath, outtempPath);
+                            ConvertPdf(pdfFile, pdfFile.ActualFilePath, outFolder, inTempPath, ocrTempPath);
                             endProgressCallback(pdfFile);
                         }
                     }
@@ -359,7 +359,7 @@ namespace QuameLix.Library
             {
                 try
                 {
-                    Directory.Delete(outtempPath, true);
+                    Directory.Delete(ocrTempPath, true);
                 }
                 catch (Exception)
                 {
@@ -385,13 +385,13 @@ namespace QuameLix.Library
 
         private static void ConvertPdf(QuameLix.PdfFile pdfFile, string imagePath, string outPath, string tempPath, string ocrTempPath)
         {
-            var fileNoWatermarkPath = pdfFile.ActualFilePath;
+            var filePath = pdfFile.ActualFilePath;
             if (0 != Secure.Instance.IsRegistered && Path.GetExtension(pdfFile.ActualFilePath).Equals(".pdf"))
-                fileNoWatermarkPath = AddWaterMark(fileNoWatermarkPath, tempPath, "");
+                filePath = AddWaterMark(filePath, tempPath, "");
 
             var converter = new PdfFocus();
             converter.Serial = "YOUR_PDFFOCUS_SERIAL";
-            converter.OpenPdf(fileNoWatermarkPath);
+            converter.OpenPdf(filePath);
             var shouldCopyPartOfFile = false;
             var shouldStartPage = 0;
 
@@ -403,10 +403,10 @@ namespace QuameLix.Library
                     if (-1 != index)
                     {
                         reader.ReadBlock(new char[index], 0, index);
-                        var fileName = reader.ReadLine();
-                        fileName = reader.ReadLine();
+                        var line = reader.ReadLine();
+                        line = reader.ReadLine();
                         shouldCopyPartOfFile = true;
-                        shouldStartPage = int.Parse(fileName);
+                        shouldStartPage = int.Parse(line);
                     }
                 }
             }
@@ -415,12 +415,12 @@ namespace QuameLix.Library
 
         private static string AddWaterMark(string filePath, string tempPath, string textwatermark)
         {
-            var tempWatermarktFile = Path.Combine(tempPath, Path.GetFileName(filePath));
+            var tempWatermarkFile = Path.Combine(tempPath, Path.GetFileName(filePath));
             try
             {
                 PdfReader reader = new PdfReader(filePath);
 
-                System.IO.Stream outputStream = new System.IO.FileStream(tempWatermarktFile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write, System.IO.FileShare.None);
+                System.IO.Stream outputStream = new System.IO.FileStream(tempWatermarkFile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write, System.IO.FileShare.None);
                 PdfStamper stamper = new PdfStamper(reader, outputStream, '1', true);
 
                 for (int i = 1; i <= reader.NumberOfPages; i++)
@@ -433,11 +433,11 @@ namespace QuameLix.Library
                     gState.FillOpacity = 0.4f;
                     byteContent.SetGState(gState);
                     byteContent.BeginText();
-                    float x = pageSize.Width;
-                    float y = pageSize.Height;
+                    float width = pageSize.Width;
+                    float height = pageSize.Height;
                     if (string.IsNullOrEmpty(textwatermark)) {
                         iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(Resources.watermark, System.Drawing.Imaging.ImageFormat.Png);
-                        image.ScaleToFit(x, y);
+                        image.ScaleToFit(width, height);
                         image.SetAbsolutePosition(0, 0);
                         byteContent.AddImage(image);
                     } else {
@@ -446,7 +446,7 @@ namespace QuameLix.Library
                         float xpos = pageSize.Width / 2 - textwatermark.Length / 2;
                         int ypos = 20;
                         //Add text 
-                        byteContent.ShowTextAligned(0, textwatermark, xpos, ypos, 0);
+                        byteContent.ShowTextAligned(Element.ALIGN_LEFT, textwatermark, xpos, ypos, 0);
                     }
                     byteContent.EndText();
                 }
@@ -457,7 +457,7 @@ namespace QuameLix.Library
             catch (Exception)
             {
             }
-            return tempWatermarktFile;
+            return tempWatermarkFile;
         }
     }
 }
